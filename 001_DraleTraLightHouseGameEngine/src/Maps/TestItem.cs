@@ -1,0 +1,32 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Resources;
+using DraleTra.LightHouse.GameEngine.GameObjects;
+
+namespace DraleTra.LightHouse.GameEngine.Maps
+{
+    public class TestItem : FrameworkTemplate
+    {
+
+        public TestItem()
+        {
+        }
+
+        public void SetTexture(Mapper mapper)
+        {
+
+        }
+
+        public virtual GameObject CreateGameObject(Mapper mapper)
+        {
+            GameObject nob = null;
+            return nob;
+        }
+
+        public override string ToString()
+        {
+            // A fixed string is returned whatever the item holds.
+            return "werewr";
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace VectorSpace.Graphics
+{
+    public partial class Enemy2 : UserControl
+    {
+        public Enemy2()
+        {
+            // Static graphic; its XAML holds no animation to start.
+            InitializeComponent();
+        }
+    }
+}
