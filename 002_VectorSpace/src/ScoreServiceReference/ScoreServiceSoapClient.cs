@@ -1,5 +1,7 @@
 namespace VectorSpace.ScoreServiceReference {
     using System;
+    using System.Linq;
+    using System.Xml.Linq;
 
 
     /// <summary>
@@ -53,18 +55,32 @@ namespace VectorSpace.ScoreServiceReference {
         }
         
         public ScoreServiceSoapClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
+                base(ConfiguredEndpoint(endpointConfigurationName)) {
         }
         
         /// <summary>
         /// The address given here overrides the address in the named configuration entry.
         /// </summary>
         public ScoreServiceSoapClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+                base(ConfiguredEndpoint(endpointConfigurationName).Binding, new System.ServiceModel.EndpointAddress(remoteAddress)) {
         }
         
         public ScoreServiceSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+                base(ConfiguredEndpoint(endpointConfigurationName).Binding, remoteAddress) {
+        }
+        
+        /// <summary>
+        /// Reads the named endpoint and its basicHttpBinding from ServiceReferences.ClientConfig
+        /// beside the application, as the Silverlight runtime did.
+        /// </summary>
+        private static System.ServiceModel.Description.ServiceEndpoint ConfiguredEndpoint(string endpointConfigurationName) {
+            XElement model = XDocument.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "ServiceReferences.ClientConfig")).Root.Element("system.serviceModel");
+            XElement endpoint = model.Element("client").Elements("endpoint").First(x => ((string)(x.Attribute("name"))) == endpointConfigurationName);
+            XElement settings = model.Element("bindings").Element("basicHttpBinding").Elements("binding").First(x => ((string)(x.Attribute("name"))) == ((string)(endpoint.Attribute("bindingConfiguration"))));
+            System.ServiceModel.BasicHttpBinding binding = new System.ServiceModel.BasicHttpBinding(Enum.Parse<System.ServiceModel.BasicHttpSecurityMode>(((string)(settings.Element("security").Attribute("mode")))));
+            binding.MaxBufferSize = ((int)(settings.Attribute("maxBufferSize")));
+            binding.MaxReceivedMessageSize = ((long)(settings.Attribute("maxReceivedMessageSize")));
+            return new System.ServiceModel.Description.ServiceEndpoint(System.ServiceModel.Description.ContractDescription.GetContract(typeof(ScoreServiceSoap)), binding, new System.ServiceModel.EndpointAddress(((string)(endpoint.Attribute("address")))));
         }
         
         /// <summary>
