@@ -121,7 +121,7 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects
 
         }
 
-        public virtual GameObject Clone()
+        public override GameObject Clone()
         {
             Body b = BodyFactory.Instance.CreateBody(ObjectBody);
             b.Position = new Vector2(0, 0);

@@ -11,7 +11,6 @@ using FarseerGames.FarseerPhysics.Mathematics;
 using DraleTra.LightHouse.GameEngine.GameObjects.Mounts;
 using DraleTra.LightHouse.GameEngine.GameObjects.Binding;
 using System.Collections.Generic;
-using DraleTra.LightHouse.GameEngine.GameObjects.Controls;
 using System.Linq;
 
 namespace DraleTra.LightHouse.GameEngine.GameObjects

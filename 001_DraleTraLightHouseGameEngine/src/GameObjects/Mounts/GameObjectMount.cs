@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Factories;
-using DraleTra.LightHouse.GameEngine.Collision;
 
 namespace DraleTra.LightHouse.GameEngine.GameObjects.Mounts
 {
