@@ -1,9 +1,7 @@
 using DraleTra.LightHouse.GameEngine;
 using DraleTra.LightHouse.GameEngine.GameObjects;
-using DraleTra.LightHouse.GameEngine.GameObjects.Controllers;
 using DraleTra.LightHouse.GameEngine.GameObjects.Engines;
 using DraleTra.LightHouse.GameEngine.GameObjects.Projectors;
-using DraleTra.LightHouse.GameEngine.GameObjects.Sprites;
 using DraleTra.LightHouse.GameEngine.Util;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Dynamics;

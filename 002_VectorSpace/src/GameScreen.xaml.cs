@@ -10,7 +10,7 @@ using DraleTra.LightHouse.GameEngine;
 using DraleTra.LightHouse.GameEngine.GameObjects;
 using DraleTra.LightHouse.GameEngine.GameObjects.Engines;
 using DraleTra.LightHouse.GameEngine.GameObjects.Projectors;
-using DraleTra.LightHouse.GameEngine.Backgrounds;
+using DraleTra.LightHouse.GameEngine.Background;
 using DraleTra.LightHouse.GameEngine.Cameras;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Mathematics;
@@ -19,6 +19,8 @@ using FarseerGames.FarseerPhysics.Dynamics;
 using System;
 using VectorSpace.Graphics;
 using VectorSpace.Asteroids;
+using BaseStation = VectorSpace.Asteroids.BaseStation;
+using Torpedo = VectorSpace.Asteroids.Torpedo;
 
 namespace VectorSpace
 {

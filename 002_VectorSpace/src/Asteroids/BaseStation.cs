@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 using DraleTra.LightHouse.GameEngine.GameObjects;
 using DraleTra.LightHouse.GameEngine.GameObjects.Engines;
 using DraleTra.LightHouse.GameEngine.GameObjects.Projectors;
-using DraleTra.LightHouse.GameEngine.GameObjects.Sprites;
 using DraleTra.LightHouse.GameEngine.Util;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;

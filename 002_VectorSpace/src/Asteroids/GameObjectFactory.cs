@@ -15,7 +15,6 @@ using DraleTra.LightHouse.GameEngine;
 using DraleTra.LightHouse.GameEngine.GameObjects;
 using DraleTra.LightHouse.GameEngine.GameObjects.Engines;
 using DraleTra.LightHouse.GameEngine.GameObjects.Projectors;
-using DraleTra.LightHouse.GameEngine.GameObjects.Weapons;
 
 using VectorSpace.Graphics;
 
