@@ -283,8 +283,8 @@ namespace VectorSpace
                 hsEntry.SubmitText.Text = "Submit Score";
                 hsEntry.SubmitScore.IsEnabled = true;
                 hsEntry.NameEntry.IsReadOnly = false;
-                hsEntry.NameEntry.Focus();
                 hsEntry.Visibility = Visibility.Visible;
+                hsEntry.NameEntry.Focus();
             }
             else
             {
