@@ -54,7 +54,7 @@ namespace DraleTra.LightHouse.GameEngine
             this.Conditions = new List<Condition>();
         }
 
-        public Gravity GravityInstance { get; private set; }
+        public Gravity GravityInstance { get; set; }
         public static GameManager Current { get; private set; }
 
         static GameManager()
@@ -250,7 +250,9 @@ namespace DraleTra.LightHouse.GameEngine
             if (BeforeObjectListUpdate != null)
                 BeforeObjectListUpdate(this, EventArgs.Empty);
 
-            sobjsToRemove.ForEach(sobj => sobj.RemoveFromGameManager(this));
+            // Indexed, so removals queued by Removed handlers (a mount's object) are taken in this pass.
+            for (int i = 0; i < sobjsToRemove.Count; i++)
+                sobjsToRemove[i].RemoveFromGameManager(this);
             sobjsToRemove.Clear();
 
             sobjsToAdd.ForEach(sobj => sobj.AddToGameManager(this));
@@ -331,7 +333,7 @@ namespace DraleTra.LightHouse.GameEngine
                 AfterSimulation(this, uea);
 
             if(!IgnoreConditions)
-                Conditions.ForEach(c => c.CheckCondition());
+                Conditions.ToList().ForEach(c => c.CheckCondition());
 
             GameBinders.ForEach(gb => gb.CheckForUpdate());
 

@@ -166,10 +166,10 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
         private void SetCameraWorldCenter()
         {
             Point cameraCenter = GetCameraCenter();
-            // The world point under the view center is the view center minus the unscaled
-            // playfield offset.
-            cameraCenter.X -= posistion.X;
-            cameraCenter.Y -= posistion.Y;
+            // The world point under the view center is the view center minus the playfield offset,
+            // divided by the scale.
+            cameraCenter.X = (cameraCenter.X - ScaledPosistion.X) / scale;
+            cameraCenter.Y = (cameraCenter.Y - ScaledPosistion.Y) / scale;
             CameraWorldCenter = cameraCenter;
         }
 

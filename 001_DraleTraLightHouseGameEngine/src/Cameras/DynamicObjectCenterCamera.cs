@@ -73,6 +73,7 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
 
                 // lastPos is the camera's own integrated position.
                 this.lastPos += this.currentSpeed * elapsedsec;
+                this.BasePosistion = new System.Windows.Point(this.lastPos.X, this.lastPos.Y);
                 
                 base.Update(elapsed);
             }

@@ -106,15 +106,15 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
                 FarseerGames.FarseerPhysics.Mathematics.Vector2 focusPosition = this.FocusObject.ObjectBody.Position;
                 remainingXFromCenter = focusPosition.X - minX;
                 if (remainingXFromCenter > maxX - focusPosition.X)
-                    maxX += focusPosition.X - minX;
+                    maxX = 2 * focusPosition.X - minX;
                 else
-                    minX += focusPosition.X - maxX;
+                    minX = 2 * focusPosition.X - maxX;
 
                 remainingYFromCenter = focusPosition.Y - minY;
                 if (remainingYFromCenter > maxY - focusPosition.Y)
-                    maxY += focusPosition.Y - minY;
+                    maxY = 2 * focusPosition.Y - minY;
                 else
-                    minY += focusPosition.Y - maxY;
+                    minY = 2 * focusPosition.Y - maxY;
             }
 
             minX -= BufferWidth;

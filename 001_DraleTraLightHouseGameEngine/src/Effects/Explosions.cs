@@ -52,9 +52,9 @@ namespace DraleTra.LightHouse.GameEngine.Effects
                 // velocity's angle.
                 d1 = averageDirRadians + Calculator.RandomNumber(0, directionVarianceTotal) - directionVariance;
                 ls = new LifeSpan(averageLifeSpanMS + Calculator.RandomNumber(0, lifeSpanVarianceTotal) - lifeSpanVariance);
-                // The velocity is built along the x axis and then rotated, so only its length and
-                // angle come from the random draws.
-                v = new Vector2(l1, 0);
+                // The velocity is built pointing at angle 0 (up) and then rotated, so only its length
+                // and angle come from the random draws.
+                v = new Vector2(0, -l1);
                 Calculator.RotateVector(ref v, d1);
 
                 SimpleObject particle = new SimpleObject(ParticleSprite.CreateParticleSprite(color,1d),BodyFactory.Instance.CreateBody(particleBody),ls);

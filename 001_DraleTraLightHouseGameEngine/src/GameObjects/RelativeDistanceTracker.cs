@@ -191,7 +191,7 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects
         }
 
         /// <summary>
-        /// Gap between the two AABBs offset by each body's position; 0 when they overlap. For
+        /// Gap between the two AABBs, which are in world space; 0 when they overlap. For
         /// example, boxes spanning x 0..2 and 5..7 with overlapping y give |2 - 5| = 3.
         /// </summary>
         public float GetDistanceFromAABB(GameObject gobj1, GameObject gobj2)
@@ -200,21 +200,19 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects
             //if a dimension is not one side or the other of the opposite object's aabb, that distance is set to zero.
             //the vector ultimately spans between the nearest gameobject points
             Vector2 distances = Vector2.Zero;
-            Vector2 gobj1Position = gobj1.ObjectBody.Position;
-            Vector2 gobj2Position = gobj2.ObjectBody.Position;
             AABB gobj1AABB = gobj1.ObjectGeom.AABB;
             AABB gobj2AABB = gobj2.ObjectGeom.AABB;
 
             //first min/max each point of each AABB
-            float gobj1Min_x = gobj1AABB.Min.X + gobj1Position.X;
-            float gobj1Max_x = gobj1AABB.Max.X + gobj1Position.X;
-            float gobj1Min_y = gobj1AABB.Min.Y + gobj1Position.Y;
-            float gobj1Max_y = gobj1AABB.Max.Y + gobj1Position.Y;
+            float gobj1Min_x = gobj1AABB.Min.X;
+            float gobj1Max_x = gobj1AABB.Max.X;
+            float gobj1Min_y = gobj1AABB.Min.Y;
+            float gobj1Max_y = gobj1AABB.Max.Y;
 
-            float gobj2Min_x = gobj2AABB.Min.X + gobj2Position.X;
-            float gobj2Max_x = gobj2AABB.Max.X + gobj2Position.X;
-            float gobj2Min_y = gobj2AABB.Min.Y + gobj2Position.Y;
-            float gobj2Max_y = gobj2AABB.Max.Y + gobj2Position.Y;
+            float gobj2Min_x = gobj2AABB.Min.X;
+            float gobj2Max_x = gobj2AABB.Max.X;
+            float gobj2Min_y = gobj2AABB.Min.Y;
+            float gobj2Max_y = gobj2AABB.Max.Y;
 
             //then check for distance (each check has one 3-way path.  
             //if the following happens, this is how the distance should be calculated

@@ -105,7 +105,7 @@ namespace DraleTra.LightHouse.GameEngine.Util
             {
                 double totalProgress;
                 double total = RemainingCount + streamsRead;
-                if (total > 1.0)
+                if (total >= 1.0)
                 {
                     double rTotal = 1.0 / total;
                     totalProgress = (rTotal * currentFileProgress) + (streamsRead / total);
