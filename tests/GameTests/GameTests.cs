@@ -70,8 +70,7 @@ namespace GameTests
             {
                 // The third download hangs as on a slow site until the pipe is written.
                 G.Host = PluginHost.Start(() => new App());
-                for (int i = 0; i < 40; i++, Wait(0.02))
-                    seen.Add(Ui(() => Loading));
+                Until(() => { seen.Add(Loading); return Loading != "Loading: 000%"; }, 5, "loading to count up");
                 Assert.Contains("Button StartButton is disabled: nothing happens", Do("click StartButton"));
                 Assert.Equal(Visibility.Visible, Ui(() => Title.Visibility));
                 using (var w = new FileStream(file, FileMode.Open, FileAccess.Write))
