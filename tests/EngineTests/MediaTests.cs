@@ -66,11 +66,18 @@ public class MediaTests : EngineTest
         LoopedSound2 song = Ui(() =>
         {
             Gm.Sounds.AddSound("alarm", new LoopedSound(Mp3("Alarm"), TimeSpan.Zero, TimeSpan.FromSeconds(0.4)));
-            return new LoopedSound2("Resources/Sounds/Alarm2.mp3");
+            return new LoopedSound2("Resources/Sounds/Alarm2.mp3", TimeSpan.FromSeconds(0.2), TimeSpan.FromSeconds(0.35));
         });
         MediaElement alarm = Ui(() => Gm.Sounds.PlaySound("alarm", 0.5, 0.2));
         MediaElement music = Ui(() => song.PlaySound(1, 0));
-        Wait(1.3);
+        Wait(0.5);
+        // After its first play from 0, the song loops between 0.2 and 0.35 s.
+        for (int i = 0; i < 8; i++)
+        {
+            Wait(0.1);
+            TimeSpan position = Ui(() => music.Position);
+            Assert.InRange(position.TotalSeconds, 0.2, 0.42);
+        }
         Ui(() =>
         {
             Assert.Equal(MediaElementState.Playing, alarm.CurrentState);

@@ -7,7 +7,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
 {
     /// <summary>
     /// Loops with timeline markers, not a timer: reaching the "end" marker moves the position back
-    /// to the first marker.
+    /// to the "start" marker at loopStart.
     /// </summary>
     public class LoopedSound2
     {
@@ -52,7 +52,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
 
             if (elem.CurrentState != MediaElementState.Playing)
             {
-                // Each start begins at zero, not at loopStart, which this class never reads.
+                // Each start begins at zero; only the loop goes back to loopStart.
                 elem.Position = TimeSpan.Zero;
                 elem.Play();
             }
@@ -71,7 +71,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
 
         private void eleMediaOpened(object sender, RoutedEventArgs e)
         {
-            elem.Markers.Add(CreateMarker("start", TimeSpan.Zero));
+            elem.Markers.Add(CreateMarker("start", loopStart));
             // A zero loopEnd means loop the whole clip.
             if (loopEnd == TimeSpan.Zero)
             {
