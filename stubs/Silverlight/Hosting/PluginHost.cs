@@ -382,13 +382,15 @@ namespace System.Windows.Interop
                 Show(o, app.RootVisual, 1);
         }
 
-        // One line for each visible text, button, text box, list, user control or named element, nested as on screen.
+        // One line for each visible text, button, text box, list, user control, shape, panel with a background or named
+        // element, nested as on screen. More than three unnamed shapes of one kind that share their brushes are a pattern
+        // (a star field, the title's streaks), counted on one line.
         void Show(TextWriter o, UIElement e, int depth)
         {
             if (e.Visibility != Visibility.Visible)
                 return;
             var fe = e as FrameworkElement;
-            string name = fe == null ? "" : fe.Name, what = null;
+            string name = fe == null ? "" : fe.Name, what = null, look = Look(e);
             if (e is TextBlock)
                 what = Quote(((TextBlock)e).Text);
             else if (e is ButtonBase)
@@ -397,12 +399,13 @@ namespace System.Windows.Interop
                 what = Quote(((TextBox)e).Text) + (((TextBox)e).IsReadOnly ? " read-only" : "");
             else if (e is ItemsControl)
                 what = e.GetVisualChildren().Count() + " rows";
-            if (what != null || !string.IsNullOrEmpty(name) || e is UserControl)
+            if (what != null || !string.IsNullOrEmpty(name) || e is UserControl || look != "")
             {
                 string line = new string(' ', 2 * depth - 2) + e.GetType().Name + (string.IsNullOrEmpty(name) ? "" : " " + name) + (what == null ? "" : " " + what)
                     + " at " + F((double)e.GetValue(Canvas.LeftProperty)) + "," + F((double)e.GetValue(Canvas.TopProperty));
                 if (fe != null && !(double.IsNaN(fe.Width) && double.IsNaN(fe.Height)))
                     line += " size " + F(fe.Width) + "x" + F(fe.Height);
+                line += look + Transformed(e.RenderTransform);
                 if (e.Opacity < 1)
                     line += " opacity " + F(e.Opacity);
                 if (FocusManager.GetFocusedElement() == e)
@@ -410,8 +413,97 @@ namespace System.Windows.Interop
                 o.WriteLine(line);
                 depth++;
             }
-            foreach (UIElement child in e.GetVisualChildren().ToList())
+            List<UIElement> children = e.GetVisualChildren().ToList();
+            var patterns = children.OfType<Shapes.Shape>().Where(s => s.Visibility == Visibility.Visible && string.IsNullOrEmpty(s.Name) && (s.Fill != null || s.Stroke != null))
+                .GroupBy(s => (s.GetType(), s.Fill, s.Stroke)).Where(g => g.Count() > 3).ToList();
+            foreach (var pattern in patterns)
+            {
+                Shapes.Shape first = pattern.First();
+                bool sized = !double.IsNaN(first.Width) && pattern.All(s => s.Width == first.Width && s.Height == first.Height);
+                o.WriteLine(new string(' ', 2 * depth - 2) + pattern.Count() + " x " + first.GetType().Name + (sized ? " size " + F(first.Width) + "x" + F(first.Height) : "") + Paint(first));
+            }
+            foreach (UIElement child in children.Except(patterns.SelectMany(g => g)))
                 Show(o, child, depth);
+        }
+
+        // What a shape draws (a line's end points, a path's or polygon's bounds) and its brushes; a panel's background.
+        static string Look(UIElement e)
+        {
+            var shape = e as Shapes.Shape;
+            if (e is Panel)
+                return ((Panel)e).Background == null ? "" : " background " + Paint(((Panel)e).Background);
+            if (shape == null)
+                return "";
+            string look = "";
+            if (shape is Shapes.Line)
+            {
+                var line = (Shapes.Line)shape;
+                look = " from " + F(line.X1) + "," + F(line.Y1) + " to " + F(line.X2) + "," + F(line.Y2);
+            }
+            List<Point> points = shape is Shapes.Polygon && ((Shapes.Polygon)shape).Points != null ? ((Shapes.Polygon)shape).Points.ToList()
+                : shape is Shapes.Path && ((Shapes.Path)shape).Data is Media.PathGeometry
+                    ? ((Media.PathGeometry)((Shapes.Path)shape).Data).Figures.SelectMany(f => new[] { f.StartPoint }.Concat(f.Segments.OfType<Media.LineSegment>().Select(s => s.Point))).ToList()
+                    : new List<Point>();
+            if (points.Count > 0)
+            {
+                double left = points.Min(p => p.X), top = points.Min(p => p.Y);
+                look = " bounds " + F(left) + "," + F(top) + " " + F(points.Max(p => p.X) - left) + "x" + F(points.Max(p => p.Y) - top);
+            }
+            return look + Paint(shape);
+        }
+
+        static string Paint(Shapes.Shape shape)
+        {
+            return (shape.Fill == null ? "" : " fill " + Paint(shape.Fill)) + (shape.Stroke == null ? "" : " stroke " + Paint(shape.Stroke));
+        }
+
+        // A solid brush's colour, or a gradient's stops' colours, as #AARRGGBB.
+        static string Paint(Media.Brush brush)
+        {
+            if (brush is Media.SolidColorBrush)
+                return Hex(((Media.SolidColorBrush)brush).Color);
+            if (brush is Media.GradientBrush)
+                return "gradient " + string.Join(" ", ((Media.GradientBrush)brush).GradientStops.Select(s => Hex(s.Color)));
+            return brush.GetType().Name;
+        }
+
+        static string Hex(Media.Color c)
+        {
+            return "#" + c.A.ToString("X2") + c.R.ToString("X2") + c.G.ToString("X2") + c.B.ToString("X2");
+        }
+
+        // A render transform as one matrix (x' = x*m[0] + y*m[2] + m[4], y' = x*m[1] + y*m[3] + m[5]), printed as its
+        // scale, rotation and offset where they differ from the identity.
+        static string Transformed(Media.Transform transform)
+        {
+            double[] m = Matrix(transform);
+            double scaleX = Math.Sqrt(m[0] * m[0] + m[1] * m[1]), scaleY = Math.Sqrt(m[2] * m[2] + m[3] * m[3]), angle = Math.Atan2(m[1], m[0]) * 180 / Math.PI;
+            return (F(scaleX) == "1" && F(scaleY) == "1" ? "" : " scale " + F(scaleX) + (F(scaleX) == F(scaleY) ? "" : "," + F(scaleY)))
+                + (F(angle) == "0" ? "" : " rotated " + F(angle))
+                + (F(m[4]) == "0" && F(m[5]) == "0" ? "" : " offset " + F(m[4]) + "," + F(m[5]));
+        }
+
+        static double[] Matrix(Media.Transform transform)
+        {
+            if (transform is Media.ScaleTransform)
+                return new[] { ((Media.ScaleTransform)transform).ScaleX, 0, 0, ((Media.ScaleTransform)transform).ScaleY, 0, 0 };
+            if (transform is Media.TranslateTransform)
+                return new[] { 1, 0, 0, 1, ((Media.TranslateTransform)transform).X, ((Media.TranslateTransform)transform).Y };
+            if (transform is Media.RotateTransform)
+            {
+                var rotate = (Media.RotateTransform)transform;
+                double a = rotate.Angle * Math.PI / 180, cos = Math.Cos(a), sin = Math.Sin(a);
+                return new[] { cos, sin, -sin, cos, rotate.CenterX - rotate.CenterX * cos + rotate.CenterY * sin, rotate.CenterY - rotate.CenterX * sin - rotate.CenterY * cos };
+            }
+            double[] m = { 1, 0, 0, 1, 0, 0 };
+            if (transform is Media.TransformGroup)
+                foreach (Media.Transform child in ((Media.TransformGroup)transform).Children)
+                {
+                    double[] n = Matrix(child);
+                    m = new[] { m[0] * n[0] + m[1] * n[2], m[0] * n[1] + m[1] * n[3], m[2] * n[0] + m[3] * n[2], m[2] * n[1] + m[3] * n[3],
+                        m[4] * n[0] + m[5] * n[2] + n[4], m[4] * n[1] + m[5] * n[3] + n[5] };
+                }
+            return m;
         }
 
         static string Quote(string text)
