@@ -324,8 +324,8 @@ namespace GameTests
                 double c = Cover;
                 if (c >= 500)
                     return true;
-                if ((foe.ObjectBody.Position - Ship.ObjectBody.Position).Length() > 350)
-                    put(300);
+                Place(Ship, Ship.ObjectBody.Position, 0);
+                put(300);
                 Assert.Equal(c >= 325, N<Storyboard>(meter, "RedAlert").GetCurrentState() != ClockState.Stopped);
                 Assert.Equal(c >= 325, Looping("Alarm"));
                 Assert.Equal(c >= 400, Looping("Alarm2"));
