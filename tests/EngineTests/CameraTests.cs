@@ -1,6 +1,7 @@
 // Cameras following their focus, and the sequence camera's steps.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using DraleTra.LightHouse.GameEngine.Cameras;
@@ -65,6 +66,13 @@ public class CameraTests : EngineTest
         Start(new InvertedLinearVelocityCamera(ship, 80, 25));
         Wait(1);
         Shown(ship, 355, 300, 35, 0.01);
+        Ui(() => Gm.Stop());
+        // With little acceleration the dynamic camera slows down toward the object instead of overshooting it.
+        GameObject still = Ui(() => Ball(1000, 700));
+        Add(still);
+        Start(Ui(() => new DynamicObjectCenterCamera(still, 100, new Vector2(-300, -400))));
+        Wait(3);
+        Shown(still, 435, 300, 35, 0.01);
     }
 
     [Fact]
@@ -76,7 +84,7 @@ public class CameraTests : EngineTest
         {
             GameObject[] all = { Ui(() => Ball(0, 0)), Ui(() => Ball(2000, 1000)), Ui(() => Ball(-3000, 0)) };
             Add(all);
-            Array.ForEach(all, track);
+            Array.ForEach(all.Reverse().ToArray(), track);
             m2.FocusObject = all[0];
             Start(camera);
             Wait(0.2);
@@ -112,6 +120,6 @@ public class CameraTests : EngineTest
         Assert.Equal(new Point(1000, 500), steps[1]);
         Near(-200, 200, seq.CameraWorldCenter.ToVector());
         Assert.Equal(0.5, seq.Scale);
-        Assert.True(completed > 0);
+        Assert.Equal(1, completed);
     }
 }

@@ -121,5 +121,10 @@ public class LoopTests : EngineTest
         Ui(() => o.ObjectBody.Position = new Vector2(-900, 0));
         Wait(0.1);
         Assert.False(shown());
+        // A big sprite whose centre lies past the view's right and bottom edges still reaches into it.
+        GameObject big = Ui(() => Ball(700, 600, 800));
+        Add(big);
+        Wait(0.1);
+        Assert.True(Ui(() => big.Sprite.InPlayfield && Gm.Playfield.Children.Contains(big.Sprite)));
     }
 }

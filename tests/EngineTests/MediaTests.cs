@@ -35,7 +35,13 @@ public class MediaTests : EngineTest
     public void BufferedSoundsOverlapAndPlaceByPosition()
     {
         SoundManager sounds = Gm.Sounds;
-        Ui(() => sounds.AddBufferedSound("shot", "Resources/Sounds/Bullet1.mp3", 2));
+        // Played before its download is in, the sound stays silent and leaves nothing behind.
+        Assert.True(Ui(() =>
+        {
+            int elements = View.Children.OfType<MediaElement>().Count();
+            sounds.AddBufferedSound("shot", "Resources/Sounds/Bullet1.mp3", 2);
+            return sounds.PlaySound("shot", 0.8, -0.5) == null && View.Children.OfType<MediaElement>().Count() == elements;
+        }));
         Until(() => DownloadManager.Current.RemainingCount == 0);
         var played = Enumerable.Range(0, 3).Select(i => Play(() => sounds.PlaySound("shot", 0.8, -0.5))).ToList();
         Assert.Null(Ui(() => sounds.PlaySound("shot", 0.8, -0.5)));
@@ -152,5 +158,14 @@ public class MediaTests : EngineTest
         List<double> progress = Download("Resources/Sounds/Ping.mp3", "Resources/Sounds/Boost.mp3", "big.bin", "big.bin");
         Assert.Contains(0.625, progress);
         Assert.Contains(0.875, progress);
+        // A download that fails is skipped, and the queue goes on to the next.
+        long ping = 0;
+        Ui(() =>
+        {
+            DownloadManager.Current.AddToDownload("missing.mp3", s => ping = -1);
+            DownloadManager.Current.AddToDownload("Resources/Sounds/Ping.mp3", s => ping = s.Length);
+        });
+        Until(() => ping != 0);
+        Assert.Equal(new FileInfo(Path.Combine(AppContext.BaseDirectory, "Resources/Sounds/Ping.mp3")).Length, ping);
     }
 }

@@ -54,16 +54,18 @@ public class ObjectTests : EngineTest
         GameObject ship = Ui(() => Ball(0, 0));
         var shots = new List<GameObject>();
         var pushed = new List<GameObject>();
+        var twinShots = new List<GameObject>();
+        VelocityProjector gun = null;
         Ui(() =>
         {
             ship.ObjectBody.LinearVelocity = new Vector2(50, 0);
-            var gun = new VelocityProjector(() => Ball(0, 0, 2), 300, TimeSpan.FromMilliseconds(100));
+            gun = new VelocityProjector(() => Ball(0, 0, 2), 300, TimeSpan.FromMilliseconds(100));
             gun.AddProjectileDelay(new ProjectileBuffer(3, TimeSpan.FromSeconds(1)));
             gun.ProjectileFired += (s, e) => shots.Add(e.GameObj);
             ship.AddProjector(new Vector2(0, -20), 0, gun);
             var thruster = new ForceProjector(() => Ball(0, 0, 2), 10000, TimeSpan.FromMilliseconds(100));
             thruster.ProjectileFired += (s, e) => pushed.Add(e.GameObj);
-            ship.AddProjector(new Vector2(30, 0), 0, thruster);
+            ship.AddProjector(new Vector2(30, 0), MathHelper.Pi / 2, thruster);
             gun.Firing = thruster.Firing = true;
         });
         Add(ship);
@@ -75,15 +77,24 @@ public class ObjectTests : EngineTest
             Assert.True(pushed.Count > 3);
             Assert.All(shots.Concat(pushed), p => Assert.Contains(p, Gm.Objects));
             Assert.All(shots, p => Assert.Equal(new Vector2(50, -300), p.ObjectBody.LinearVelocity));
-            Assert.All(pushed, p => Assert.True(p.ObjectBody.LinearVelocity.Y < -20));
+            // The thruster's mount turns its push from up to the right.
+            Assert.All(pushed, p => Assert.True(p.ObjectBody.LinearVelocity.X > 70 && Math.Abs(p.ObjectBody.LinearVelocity.Y) < 20));
+            // A copy of the gun, held back by nothing it fired, shoots at once.
+            Projector twin = gun.Clone();
+            twin.ProjectileFired += (s, e) => twinShots.Add(e.GameObj);
+            ship.AddProjector(new Vector2(0, -20), 0, twin);
+            twin.Firing = true;
         });
+        Wait(0.1);
+        Assert.NotEmpty(twinShots);
+        Assert.Equal(3, shots.Count);
     }
 
     [Fact]
     public void MountsPlaceAndCarry()
     {
         var shots = new List<Vector2>();
-        GameObject host = null, turret = null, carrier = null, held = null;
+        GameObject host = null, turret = null, carrier = null, held = null, sight = null;
         Ui(() =>
         {
             host = Ball(100, 100);
@@ -113,6 +124,26 @@ public class ObjectTests : EngineTest
             Near(70, 100, turret.ObjectBody.Position);
             Assert.True(carrier.ObjectBody.Position.X > -490);
             Near(0, -20, held.ObjectBody.Position - carrier.ObjectBody.Position, 1);
+            // Mounted on a host already in play, with limits set after the mount is made.
+            sight = Ball(0, 0, 3);
+            var mount = new GameObjectMount(new Vector2(0, -30), 0, host, sight, GameObjectMount.JointType.Rotating);
+            mount.MinAngle = mount.MaxAngle = 0.5f;
+            host.GenericMounts.Add(mount);
+        });
+        Wait(0.05);
+        GameObject copy = Ui(() =>
+        {
+            Near(130, 100, sight.ObjectBody.Position);
+            Near(MathHelper.Pi / 2 + 0.5, sight.ObjectBody.Rotation, 0.01);
+            GameObject c = host.Clone();
+            c.ObjectBody.Position = new Vector2(500, 500);
+            Gm.AddObject(c);
+            return c;
+        });
+        Wait(0.05);
+        Ui(() =>
+        {
+            Near(0.5, ((GameObjectMount)copy.GenericMounts[1]).MountedObject.ObjectBody.Rotation, 0.01);
             Gm.RemoveObject(host);
         });
         Wait(0.05);

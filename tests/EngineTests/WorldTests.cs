@@ -57,7 +57,19 @@ public class WorldTests : EngineTest
                 Assert.Equal(Colors.Red, ((SolidColorBrush)path.Fill).Color);
                 Assert.Equal(2, path.StrokeThickness);
             }
+            // Two more mappers and polygons, filled through the collections they start with, keep their own items.
+            Mapper first = new Mapper(), second = new Mapper();
+            var triangle = new MapPolygon { Posistion = new Point(0, 300) };
+            triangle.Points.AddRange(new[] { new Point(0, 0), new Point(30, 0), new Point(30, 30) });
+            var square = new MapPolygon { Posistion = new Point(0, 400) };
+            square.Points.AddRange(new[] { new Point(0, 0), new Point(10, 0), new Point(10, 10), new Point(0, 10) });
+            first.MapObjects.Add(triangle);
+            second.MapObjects.Add(square);
+            first.CreateMap();
+            second.CreateMap();
         });
+        Wait(0.05);
+        Assert.Equal(new[] { 3, 4 }, Ui(() => Gm.Objects.Cast<GameObject>().Skip(3).Select(o => o.ObjectGeom.LocalVertices.Count).ToArray()));
     }
 
     [Fact]

@@ -59,10 +59,10 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
                 //Limit the change to the max accelleration
                 Calculator.DistanceBetweenPointAndPoint(change, currentSpeed);
                 // If the needed change differs from the current speed by more than maxAccel times
-                // dt, the speed is pushed in that direction by only maxChange.
+                // dt, the speed is pushed toward it by only maxChange.
                 if (Calculator.DistanceBetweenPointAndPoint(change, currentSpeed) > maxChange)
                 {
-                    float theta = Calculator.VectorToRadians(change);
+                    float theta = Calculator.VectorToRadians(change - currentSpeed);
                     change = Calculator.RadiansToVector(theta) * maxChange;
                     this.currentSpeed = this.currentSpeed + change;
                 }

@@ -71,14 +71,14 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
             if (trackedObjects.Count > 0)
             {
                 float absMinX = 0, absMinY = 0, absMaxX = 0, absMaxY = 0;
-                // The focus object seeds the bounds. When there is no focus object, item 0 seeds
-                // them, and the loop starts at index 1 either way.
+                // The focus object seeds the bounds, and the loop then takes every tracked object.
+                // When there is no focus object, item 0 seeds them and the loop starts at index 1.
                 if (this.FocusObject != null)
                     GetAABBsInSpace(FocusObject, ref minX, ref minY, ref maxX, ref maxY);
                 else
                     GetAABBsInSpace(trackedObjects[0], ref minX, ref minY, ref maxX, ref maxY);
 
-                for (int i = 1; i < trackedObjects.Count; i++)
+                for (int i = this.FocusObject != null ? 0 : 1; i < trackedObjects.Count; i++)
                 {
 
                     //maxes and mins

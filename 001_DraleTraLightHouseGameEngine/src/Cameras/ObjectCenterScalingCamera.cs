@@ -74,10 +74,10 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
 			if (GameManager.Current.Objects.Contains(this.FocusObject))
 			{
 				Point center = this.GetCameraCenter();
-				// The speed is capped at ScaleDistanceFactor but divided by 1600; with the
-				// defaults the scale runs from 0.5 at rest down to (1 - 1000/1600) * 0.5 = 0.1875.
-				// MinScale is not applied here.
-				double scale = (1 - (Math.Min(this.ScaleDistanceFactor, this.FocusObject.ObjectBody.LinearVelocity.Length()) / 1600)) * this.BaseScale;
+				// The speed is capped at ScaleDistanceFactor but divided by 1600, and the factor
+				// is kept at MinScale or above; with the defaults the scale runs from 0.5 at rest
+				// down to 0.5 * 0.5 = 0.25.
+				double scale = Math.Max(this.MinScale, 1 - (Math.Min(this.ScaleDistanceFactor, this.FocusObject.ObjectBody.LinearVelocity.Length()) / 1600)) * this.BaseScale;
 
 				double scaleDiff = scale - this.Scale;
 				double maxScaleChange = this.MaxScaleChangePerSec * elapsed.TotalSeconds;

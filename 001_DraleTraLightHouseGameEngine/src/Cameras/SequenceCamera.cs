@@ -92,19 +92,21 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
 			if (this.nextSequenceIndex < this.SequenceItems.Count)
 			{
 				this.scaleAtStart = this.Scale;
+				// Passes any time the previous item has already overrun, never a negative value.
+				double overrun = this.currentSequenceItem == null ? 0 : Math.Max(0, this.currentSequenceItem.RemainingTime * - 1);
 				this.currentSequenceItem = (SequenceItem)this.SequenceItems[this.nextSequenceIndex];
 
 				if (this.currentSequenceItem != null)
 				{
-					// Passes any time the item has already overrun, never a negative value.
-					this.currentSequenceItem.StartSequence(Math.Max(0, this.currentSequenceItem.RemainingTime * - 1));
+					this.currentSequenceItem.StartSequence(overrun);
 				}
 				this.nextSequenceIndex++;
 			}
 			else
 			{
-				// Once the list is done, currentSequenceItem still points at the last item, so
-				// Update keeps processing it.
+				// Once the list is done, no item is current, so Update stops moving the camera and
+				// the sequence completes once.
+				this.currentSequenceItem = null;
 				this.OnSequenceComplete();
 			}
 		}

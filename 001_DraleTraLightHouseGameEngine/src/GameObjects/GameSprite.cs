@@ -183,17 +183,19 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects
         /// <param name="angle"></param>
         internal void UpdateSprite(double ptX, double ptY, double angle)
         {
-            double x1 = ptX;
-            double y1 = ptY;
-            double x2 = gfxWidth + ptX;
-            double y2 = gfxHeight + ptY;
+            // The graphic is drawn shifted back by its center, so (ptX, ptY) is its center.
+            double x1 = ptX - center.X;
+            double y1 = ptY - center.Y;
+            double x2 = gfxWidth + x1;
+            double y2 = gfxHeight + y1;
 
             Rect area = GameManager.Current.ViewableArea;
-            // The sprite counts as visible when one of its left or right edges lies inside the
-            // area horizontally and one of its top or bottom edges lies inside it vertically.
-            if ((area.Left <= x1 && area.Right >= x1) || (area.Left <= x2 && area.Right >= x2))
+            // The sprite counts as visible when its box overlaps the area horizontally and
+            // vertically, a box larger than the area included. A sprite of unknown (NaN) size
+            // counts when its corner lies inside the area.
+            if ((area.Left <= x1 && area.Right >= x1) || (area.Left <= x2 && area.Right >= x1))
             {
-                if ((area.Top <= y1 && area.Bottom >= y1) || (area.Top <= y2 && area.Bottom >= y2))
+                if ((area.Top <= y1 && area.Bottom >= y1) || (area.Top <= y2 && area.Bottom >= y1))
                 {
                     if (!inPlayfield)
                     {

@@ -22,8 +22,7 @@ namespace DraleTra.LightHouse.GameEngine.Maps
         }
 
         /// <summary>
-        /// The default list is one shared instance, and parsing clears and refills it, so items
-        /// that rely on the default share their points.
+        /// Each polygon gets its own list in its constructor, which parsing clears and refills.
         /// </summary>
         public static readonly DependencyProperty PointsProperty =
             DependencyProperty.Register("Points", typeof(List<Point>), typeof(MapPolygon), new PropertyMetadata(new List<Point>()));
@@ -31,6 +30,11 @@ namespace DraleTra.LightHouse.GameEngine.Maps
         {
             get { return (List<Point>)GetValue(PointsProperty); }
             set { SetValue(PointsProperty, value); }
+        }
+
+        public MapPolygon()
+        {
+            Points = new List<Point>();
         }
 
         public override GameObject CreateGameObject(Mapper mapper)

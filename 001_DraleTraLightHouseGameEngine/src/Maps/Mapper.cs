@@ -15,8 +15,7 @@ namespace DraleTra.LightHouse.GameEngine.Maps
         #region Constructors
 
         /// <summary>
-        /// The default collection is created once in the metadata, so every Mapper that never sets
-        /// this property shares the same instance.
+        /// Each Mapper gets its own collections in its constructor, so no two share an instance.
         /// </summary>
         public static readonly DependencyProperty PhysicsResourcesProperty = DependencyProperty.Register(
             "PhysicsResources", typeof(ObservableCollection<PhysicsProperties>), typeof(Mapper),
@@ -33,6 +32,14 @@ namespace DraleTra.LightHouse.GameEngine.Maps
         public static readonly DependencyProperty MapObjectsProperty = DependencyProperty.Register(
             "MapObjects", typeof(ObservableCollection<MapItem>), typeof(Mapper),
             new PropertyMetadata(new ObservableCollection<MapItem>()));
+
+        public Mapper()
+        {
+            PhysicsResources = new ObservableCollection<PhysicsProperties>();
+            Textures = new ObservableCollection<Texture>();
+            ReferenceItems = new ObservableCollection<MapItem>();
+            MapObjects = new ObservableCollection<MapItem>();
+        }
 
         //---------------------------------------
 

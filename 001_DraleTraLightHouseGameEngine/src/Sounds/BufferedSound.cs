@@ -85,9 +85,10 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
         /// </param>
         public override MediaElement PlaySound(double volume, double balance)
         {
-            // Uses the time of day, which resets at midnight. Plays that are closer together than
-            // the minimum are dropped and return null.
-            if (timeSincePlayed + MinTimeInBetweenPlays < DateTime.Now.TimeOfDay)
+            // Uses the clock's ticks, which run on past midnight. Plays that are closer together
+            // than the minimum, or that come before the download has finished, are dropped and
+            // return null.
+            if (this.stream != null && timeSincePlayed + MinTimeInBetweenPlays < new TimeSpan(DateTime.UtcNow.Ticks))
             {
                 // Stops and removes the oldest instances to stay under the limit. A maxBuffers of
                 // 0 or less would empty the list and then index an empty list.
@@ -104,7 +105,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
                 ele.Volume = volume;
                 ele.Balance = balance;
                 ele.Play();
-                timeSincePlayed = DateTime.Now.TimeOfDay;
+                timeSincePlayed = new TimeSpan(DateTime.UtcNow.Ticks);
 
                 return ele;
             }

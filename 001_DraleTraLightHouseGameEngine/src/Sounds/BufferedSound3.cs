@@ -130,9 +130,9 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
         /// <param name="balance">between -1 and 1</param>
         public override MediaElement PlaySound(double volume, double balance)
         {
-            // Compares times of day, so the spacing check is based on the clock time of the last
-            // play.
-            if (timeSincePlayed + MinTimeInBetweenPlays < DateTime.Now.TimeOfDay)
+            // Compares the clock's ticks, so the spacing check is based on the clock time of the
+            // last play and runs on past midnight.
+            if (timeSincePlayed + MinTimeInBetweenPlays < new TimeSpan(DateTime.UtcNow.Ticks))
             {
                 // Takes buffers round robin; with 3 buffers the order is 0, 1, 2, 0.
                 MediaElement me = buffers[currentBufferIdx];
@@ -145,7 +145,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
                 me.Volume = volume;
                 me.Balance = balance;
                 me.Play();
-                timeSincePlayed = DateTime.Now.TimeOfDay;
+                timeSincePlayed = new TimeSpan(DateTime.UtcNow.Ticks);
                 return me;
             }
             return null;

@@ -10,7 +10,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
 {
     /// <summary>
     /// Plays a clip from loopStart and restarts it there each time the timer fires; the timer
-    /// interval is loopEnd, so it fires once per loop length, not at the position loopEnd.
+    /// interval is loopEnd minus loopStart, so it fires when playback reaches loopEnd.
     /// </summary>
     public class LoopedSound:BaseSound
     {
@@ -118,12 +118,14 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
             elem.Play();
             // With loopEnd zero the timer would fire at once; eleMediaOpened replaces zero with
             // the clip length before this runs.
-            t.Interval = loopEnd;
+            t.Interval = loopEnd - loopStart;
             t.Start();
         }
 
         public override void StopSound()
         {
+            // Also drops a play that is still waiting for the media to open.
+            playRequested = false;
             t.Stop();
             elem.Stop();
         }

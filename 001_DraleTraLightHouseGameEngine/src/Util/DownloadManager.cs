@@ -69,16 +69,19 @@ namespace DraleTra.LightHouse.GameEngine.Util
         private int streamsRead;
 
         /// <summary>
-        /// The finished item is still at the head of the queue, so it is dequeued here. e.Result is
-        /// read directly, so a failed or cancelled request throws at this point.
+        /// The finished item is still at the head of the queue, so it is dequeued here. A failed or
+        /// cancelled request has no result: its callback is skipped and the queue moves on.
         /// </summary>
         private void webClient_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
             DownloadInfo dinfo = toDownload.Dequeue();
-            dinfo.SetStream(e.Result);
-            if(dinfo.PostDownloadMethod != null)
-                dinfo.PostDownloadMethod(dinfo.Stream);
-            streamsRead++;
+            if (e.Error == null && !e.Cancelled)
+            {
+                dinfo.SetStream(e.Result);
+                if(dinfo.PostDownloadMethod != null)
+                    dinfo.PostDownloadMethod(dinfo.Stream);
+                streamsRead++;
+            }
             OnProgressChanged(0);
             if (toDownload.Count == 0)
             {

@@ -30,11 +30,11 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects.Mounts
             this.offset = offset;
             MountedObject = mountedObject;
 
-            // If the host is not yet in the game manager, mounting waits until the host raises
-            // Added.
+            // Mounting waits for the next object list update, or until the host raises Added if
+            // it is not yet in the game manager, so angle limits set after construction apply.
             if (GameManager.Current.Objects.Contains(MountedTo))
             {
-                MountObject();
+                GameManager.Current.BeforeObjectListUpdate += new EventHandler(MountedTo_Added);
             }
             else
             {
@@ -48,6 +48,7 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects.Mounts
         void MountedTo_Added(object sender, EventArgs e)
         {
             MountedTo.Added -= new EventHandler(MountedTo_Added);
+            GameManager.Current.BeforeObjectListUpdate -= new EventHandler(MountedTo_Added);
             MountObject();
         }
 
@@ -111,9 +112,8 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects.Mounts
 
         public override Mount Clone(GameObject mountedTo)
         {
-            // The offset and angle limits are not passed on, so the clone mounts with a zero
-            // offset and default limits.
-            return new GameObjectMount(Location, Orientation, mountedTo, MountedObject.Clone(), jointType);
+            // The offset and angle limits are passed on, so the clone mounts as this one does.
+            return new GameObjectMount(Location, Orientation, mountedTo, MountedObject.Clone(), jointType, offset) { MinAngle = MinAngle, MaxAngle = MaxAngle };
         }
 
         private void MountedObject_Removed(object sender, EventArgs e)

@@ -40,11 +40,13 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects.Projectors
             base.PreSimUpdate(elapsed);
             if (State == ProjectorState.ShouldFire)
             {
-                // The force is applied before FireProjectile so that the projectile enters play
-                // already pushed.
+                // The force is given in the mount's frame, so it is applied once FireProjectile
+                // has let the mount turn the projectile, and before the projectile enters play.
                 GameObject newProj = CreateProjectile();
-                newProj.ObjectBody.ApplyForce(force);
                 FireProjectile(newProj);
+                Vector2 worldForce = force;
+                Calculator.RotateVector(ref worldForce, newProj.ObjectBody.Rotation);
+                newProj.ObjectBody.ApplyForce(worldForce);
             }
         }
 
@@ -52,7 +54,7 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects.Projectors
         {
             // Copies the delay buffers and master projector, and PreDelay as well, which the
             // constructor does not set.
-            return new ForceProjector(Creator, Force, ProjectileBuffers, MasterProjector) { PreDelay = PreDelay };
+            return new ForceProjector(Creator, Force, ProjectileBuffers.Clone(), MasterProjector) { PreDelay = PreDelay };
         }
     }
 }

@@ -96,9 +96,8 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects.Projectors
 		/// </summary>
 		public override Projector Clone()
 		{
-			// The clone gets the same buffer collection instance and the same master, so their
-			// timers are shared rather than copied.
-			return new VelocityProjector(this.Creator, this.InitialVelocity, this.ProjectileBuffers, this.MasterProjector){PreDelay = this.PreDelay};
+			// The clone gets copies of the buffers, so it keeps its own timers, and the same master.
+			return new VelocityProjector(this.Creator, this.InitialVelocity, this.ProjectileBuffers.Clone(), this.MasterProjector){PreDelay = this.PreDelay};
 		}
 	}
 }
