@@ -38,8 +38,8 @@ namespace VectorSpace
                 float speed = thisVelocity.Length();
 
                 float distToEnemy = Calculator.DistanceBetweenPointAndPoint(goodguyPos, thisPos);
-                // Max(d/3000, 2) is at least 2, so Min(..., 0.1) always gives 0.1.
-                float speedMax = Math.Min(Math.Max(distToEnemy / 3000f, 2f), 0.1f);
+                // d/3000 kept between 0.1 and 2.
+                float speedMax = Math.Max(Math.Min(distToEnemy / 3000f, 2f), 0.1f);
                 float currentAngle = Calculator.VectorToRadians(thisVelocity);
                 if (thisVelocity == Vector2.Zero)
                     currentAngle = gobj.ObjectBody.Rotation;

@@ -71,9 +71,8 @@ namespace VectorSpace
                 Vector2 enemyPosition = enemy.ObjectBody.Position;
                 Vector2 enemyVelocity = enemy.ObjectBody.LinearVelocity;
                 float distance = Calculator.DistanceBetweenPointAndPoint(targetPosition, enemyPosition);
-                // Min(Max(x, 2), 0.1) always yields 0.1, so the lead time is a constant 0.1
-                // regardless of distance.
-                float timeToClose = (System.Math.Min(System.Math.Max(distance / 3000, 2), 0.1f));
+                // The lead time grows with distance, kept between 0.1 and 2.
+                float timeToClose = (System.Math.Max(System.Math.Min(distance / 3000, 2), 0.1f));
 
                 float actualRadians = Calculator.VectorToRadians(enemyVelocity);
                 if (enemyVelocity == Vector2.Zero)

@@ -24,20 +24,20 @@ namespace VectorSpace
         }
 
         /// <summary>
-        /// e.Result is read without checking e.Error; a failed call throws when Result is accessed.
+        /// A failed call has no Result, so its table is shown empty.
         /// </summary>
         void hsClient_GetTodaysScoresCompleted(object sender, GetTodaysScoresCompletedEventArgs e)
         {
             LoadingTodays.Visibility = System.Windows.Visibility.Collapsed;
             TodaysGrid.Visibility = System.Windows.Visibility.Visible;
-            TodaysGrid.ItemsSource = e.Result;
+            TodaysGrid.ItemsSource = e.Error == null ? e.Result : null;
         }
 
         void hsClient_GetAllTimeScoresCompleted(object sender, GetAllTimeScoresCompletedEventArgs e)
         {
             LoadingAllTime.Visibility = System.Windows.Visibility.Collapsed;
             AlltimeGrid.Visibility = System.Windows.Visibility.Visible;
-            AlltimeGrid.ItemsSource = e.Result;
+            AlltimeGrid.ItemsSource = e.Error == null ? e.Result : null;
         }
 
         void HighScoreTable_Loaded(object sender, RoutedEventArgs e)

@@ -137,11 +137,15 @@ namespace VectorSpace
             layoutScale.ScaleY = scale;
 
             // Only horizontal centring is done; when height has the spare room, the content stays
-            // at the top and any earlier X offset is left as it was.
+            // at the top and left.
             if (widthScale > heightScale)
             {
                 double newOffset = (actualWidth - heightScale / widthScale * actualWidth) / 2.0;
                 layoutTranslate.X = newOffset;
+            }
+            else
+            {
+                layoutTranslate.X = 0;
             }
         }
 
@@ -270,12 +274,12 @@ namespace VectorSpace
         }
 
         /// <summary>
-        /// A qualifying score waits for the name entry. Otherwise the title returns now only if the
-        /// animation is done, or else gameover_AnimComplete does it.
+        /// A qualifying score waits for the name entry. Otherwise, a failed call included, the title
+        /// returns now only if the animation is done, or else gameover_AnimComplete does it.
         /// </summary>
         private void client_IsHighScoreCompleted(object sender, ScoreServiceReference.IsHighScoreCompletedEventArgs e)
         {
-            hasHighScore = e.Result;
+            hasHighScore = e.Error == null && e.Result;
             gotHighScoreResult = true;
 
             if (hasHighScore)

@@ -61,7 +61,7 @@ namespace VectorSpace
                 SolidColorBrush brush = (SolidColorBrush)TimerText.Foreground;
                 // Compares the millisecond component, not the total, so the text flashes white in
                 // the first 200 ms of each second.
-                if (m_timeRemaining.Milliseconds <= .200)
+                if (m_timeRemaining.Milliseconds <= 200)
                 {
                     brush.Color = Colors.White;
                 }

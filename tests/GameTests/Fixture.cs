@@ -21,7 +21,7 @@ namespace GameTests
 {
     public sealed class Game : IDisposable
     {
-        readonly Process service;
+        public readonly Process Service;
         public readonly int Port;
         public PluginHost Host;
 
@@ -30,11 +30,11 @@ namespace GameTests
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "VectorSpace.sln")))
                 root = Path.GetDirectoryName(root);
-            service = Process.Start(new ProcessStartInfo("dotnet", "run --no-build --project \"" + Path.Combine(root, "stubs/ScoreService") + "\" -- 0")
+            Service = Process.Start(new ProcessStartInfo("dotnet", "run --no-build --project \"" + Path.Combine(root, "stubs/ScoreService") + "\" -- 0")
                 { RedirectStandardOutput = true, UseShellExecute = false });
             Match m;
             do
-                m = Regex.Match(service.StandardOutput.ReadLine() ?? throw new Exception("no score service"), @"listening on http://127\.0\.0\.1:(\d+)/");
+                m = Regex.Match(Service.StandardOutput.ReadLine() ?? throw new Exception("no score service"), @"listening on http://127\.0\.0\.1:(\d+)/");
             while (!m.Success);
             Port = int.Parse(m.Groups[1].Value);
             string config = Path.Combine(AppContext.BaseDirectory, "ServiceReferences.ClientConfig");
@@ -44,8 +44,8 @@ namespace GameTests
         public void Dispose()
         {
             Host?.Quit();
-            service.Kill(true);
-            service.WaitForExit();
+            Service.Kill(true);
+            Service.WaitForExit();
         }
     }
 

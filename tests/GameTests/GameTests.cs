@@ -97,7 +97,7 @@ namespace GameTests
             Do("resize 1600 900");
             Assert.Equal(new[] { 1.5, 1.5, 200 }, layout());
             Do("resize 800 1200");
-            Assert.Equal(new[] { 1.0, 1.0 }, layout().Take(2));
+            Assert.Equal(new[] { 1.0, 1.0, 0 }, layout());
             Do("resize 800 600");
         }
 
@@ -123,6 +123,15 @@ namespace GameTests
             Assert.True(double.Parse(Ui(() => N<TextBlock>(Timer, "TimerText").Text)) < double.Parse(t1));
             Assert.Equal(10, s1.Length);
             Assert.True(int.Parse(Ui(() => N<TextBlock>(Screen, "ScoreBoard").Text)) > int.Parse(s1));
+            // The timer text flashes white in the last 200 ms of each second.
+            Assert.Equal(Colors.White, Ui(() =>
+            {
+                TimeSpan left = Timer.TimeRemaining;
+                Timer.SetTimer(TimeSpan.FromSeconds(12.3));
+                Timer.Update(TimeSpan.FromMilliseconds(200));
+                Timer.SetTimer(left);
+                return ((SolidColorBrush)N<TextBlock>(Timer, "TimerText").Foreground).Color;
+            }));
         }
 
         [Fact]
@@ -352,6 +361,21 @@ namespace GameTests
             Assert.Contains("TextBlock \"PRO9\"", shown);
             Do("click CloseHighScores");
             Assert.Equal((Visibility.Collapsed, false), Ui(() => (Table.Visibility, N<Button>(Table, "CloseHighScores").IsEnabled)));
+        }
+
+        [Fact]
+        public void K_WithTheServiceDownTablesShowEmptyAndDeathReturnsToTitle()
+        {
+            Boot();
+            G.Service.Kill(true);
+            G.Service.WaitForExit();
+            Do("click HighScoresButton");
+            Until(() => N<ListBox>(Table, "TodaysGrid").Visibility == Visibility.Visible && N<ListBox>(Table, "AlltimeGrid").Visibility == Visibility.Visible, 5, "the empty tables");
+            Assert.Contains("ListBox TodaysGrid 0 rows", Do("show"));
+            Do("click CloseHighScores");
+            Playing();
+            Key("Escape");
+            Until(() => Title.Visibility == Visibility.Visible && Top<GameOver>() == null && Entry.Visibility == Visibility.Collapsed, 8, "the title");
         }
     }
 }

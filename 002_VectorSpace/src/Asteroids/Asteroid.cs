@@ -290,16 +290,15 @@ namespace VectorSpace.Asteroids
                     // and change their direction radially
                     Vector2 asterCenter = m_asterVerts.GetCentroid();
                     // Every vertex nearer than explosiveRadius is pushed by (explosiveRadius -
-                    // dist) * 0.6 along the direction given by vertex+centroid, with the sign
-                    // flipped. Example: ExplosiveForce 7.2E5 gives a radius of 2. A vertex 0.5
-                    // away then moves 0.9 units.
+                    // dist) * 0.6 toward the centroid. Example: ExplosiveForce 7.2E5 gives a
+                    // radius of 2. A vertex 0.5 away then moves 0.9 units.
                     for (int i = 0; i < m_asterVerts.Count; i++)
                     {
                         float dist = Calculator.DistanceBetweenPointAndPoint(pos, m_asterVerts[i]);
 
                         if (dist < explosiveRadius)
                         {
-                            float dir = Calculator.VectorToRadians(m_asterVerts[i] + asterCenter);
+                            float dir = Calculator.VectorToRadians(m_asterVerts[i] - asterCenter);
                             // Several qualifying bullets in one step add up on the same pending
                             // copy of the vertices.
                             m_asterVerts[i] += Calculator.RadiansToVector(dir) * (explosiveRadius - dist) * -0.6f;
