@@ -182,7 +182,8 @@ namespace VectorSpace
                 if (go.EngineMounts[0].Engine.AccelPressure <= 0.1f &&
                     go.EngineMounts[1].Engine.AccelPressure <= 0.1f)
                 {
-                    go.EngineMounts[0].Engine.AccelPressure =
+                    // Both statements set engine 1. Engine 0 keeps its low pressure.
+                    go.EngineMounts[1].Engine.AccelPressure =
                         Calculator.RandomNumber(0.1f, 1f);
                     go.EngineMounts[1].Engine.AccelPressure =
                         Calculator.RandomNumber(0.1f, 1f);
