@@ -60,7 +60,7 @@ namespace VectorSpace
                 // Mutates the brush created in the constructor rather than assigning a new one.
                 SolidColorBrush brush = (SolidColorBrush)TimerText.Foreground;
                 // Compares the millisecond component, not the total, so the text flashes white in
-                // the first 200 ms of each second.
+                // the last 200 ms of each second counted down.
                 if (m_timeRemaining.Milliseconds <= 200)
                 {
                     brush.Color = Colors.White;

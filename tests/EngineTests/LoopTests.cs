@@ -121,10 +121,11 @@ public class LoopTests : EngineTest
         Ui(() => o.ObjectBody.Position = new Vector2(-900, 0));
         Wait(0.1);
         Assert.False(shown());
-        // A big sprite whose centre lies past the view's right and bottom edges still reaches into it.
-        GameObject big = Ui(() => Ball(700, 600, 800));
-        Add(big);
+        // A big sprite whose centre lies past the view's right and bottom edges still reaches into it, and so does one that covers the whole view.
+        GameObject big = Ui(() => Ball(700, 600, 800)), cover = Ui(() => Ball(0, 0, 1000));
+        Ui(() => Array.ForEach(new[] { anchor, o, big, cover }, b => b.ObjectGeom.CollisionGroup = 1));
+        Add(big, cover);
         Wait(0.1);
-        Assert.True(Ui(() => big.Sprite.InPlayfield && Gm.Playfield.Children.Contains(big.Sprite)));
+        Assert.All(new[] { big, cover }, b => Assert.True(Ui(() => b.Sprite.InPlayfield && Gm.Playfield.Children.Contains(b.Sprite))));
     }
 }
