@@ -161,7 +161,7 @@ public class ObjectTests : EngineTest
             GameSprite s = sprites.GetSprite();
             sprites.GetSprite();
             Gm.AddObject(new SimpleObject(s, BodyFactory.Instance.CreateCircleBody(1, 1)));
-            return (s, objects.GetSprite());
+            return (s, objects.GetObject());
         });
         Add(o);
         Start();
@@ -174,8 +174,8 @@ public class ObjectTests : EngineTest
             Assert.Same(first, sprites.GetSprite());
             Assert.NotSame(first, sprites.GetSprite());
             Assert.Equal(3, made);
-            Assert.Same(o, objects.GetSprite());
-            Assert.NotSame(o, objects.GetSprite());
+            Assert.Same(o, objects.GetObject());
+            Assert.NotSame(o, objects.GetObject());
         });
     }
 

@@ -133,7 +133,7 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects
 
             GameObject gobjClone = new GameObject(Sprite.Clone(), b, g,LifeSpan.Clone());
             // Each mount is cloned with the new object as its owner.
-            GenericMounts.ForEach(m => gobjClone.GenericMounts.Add((Mount)m.Clone(gobjClone)));
+            GenericMounts.ForEach(m => gobjClone.GenericMounts.Add(m.Clone(gobjClone)));
             EngineMounts.ForEach(e => gobjClone.EngineMounts.Add((EngineMount)e.Clone(gobjClone)));
             ProjectorMounts.ForEach(p => gobjClone.ProjectorMounts.Add((ProjectorMount)p.Clone(gobjClone)));
             

@@ -11,11 +11,11 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects
         private List<GameObject> pooledGobjs;
         private CreatorMethod creator;
 
-        public GameObjectPool(CreatorMethod creator, int initialSprites)
+        public GameObjectPool(CreatorMethod creator, int initialObjects)
         {
             pooledGobjs = new List<GameObject>();
             this.creator = creator;
-            AddToPool(initialSprites);
+            AddToPool(initialObjects);
         }
 
         private void AddToPool(int count)
@@ -26,7 +26,7 @@ namespace DraleTra.LightHouse.GameEngine.GameObjects
             }
         }
 
-        public GameObject GetSprite()
+        public GameObject GetObject()
         {
             GameObject temp;
             // An empty pool never fails; it builds a new object, so the pool can grow past its
