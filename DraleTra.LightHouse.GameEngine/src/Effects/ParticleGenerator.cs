@@ -20,7 +20,6 @@ namespace DraleTra.LightHouse.GameEngine.Effects
         public ParticleGenerator(LifeSpan lifeSpan, GameSprite sprite, float mass)
         {
             var body = BodyFactory.Instance.CreateCircleBody(1, mass);
-            var emptySobj = new SimpleObject(sprite, body, lifeSpan);
             sobjBase = new SimpleObject(sprite, body, lifeSpan);
         }
 

@@ -85,10 +85,9 @@ namespace DraleTra.LightHouse.GameEngine.Maps
                 mapitem.SetPhysicsProperties(this);
                 GameObject gobj = mapitem.CreateGameObject(this);
                 // A map item may produce no game object, for example a referer with an empty
-                // reference name, and then nothing is added. A non-null result is assumed to be a
-                // SimpleObject, and the cast throws otherwise.
+                // reference name, and then nothing is added.
                 if (gobj != null)
-                    GameManager.Current.AddObject((SimpleObject)gobj);
+                    GameManager.Current.AddObject(gobj);
 
             }
         }

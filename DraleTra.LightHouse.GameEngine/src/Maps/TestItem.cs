@@ -19,8 +19,7 @@ namespace DraleTra.LightHouse.GameEngine.Maps
 
         public virtual GameObject CreateGameObject(Mapper mapper)
         {
-            GameObject nob = null;
-            return nob;
+            return null;
         }
 
         public override string ToString()

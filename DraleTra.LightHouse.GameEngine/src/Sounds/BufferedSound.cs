@@ -17,7 +17,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
         private List<MediaElement> buffers;
         private int maxBuffers;
         private Stream stream;
-        private TimeSpan timeSincePlayed;
+        private TimeSpan lastPlayTime;
         /// <summary>
         /// The default of 50 ms stops the same sound from stacking many times within a single
         /// moment.
@@ -31,7 +31,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
         {
             this.maxBuffers = buffers;
             this.buffers = new List<MediaElement>();
-            this.timeSincePlayed = TimeSpan.Zero;
+            this.lastPlayTime = TimeSpan.Zero;
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
             // Uses the clock's ticks, which run on past midnight. Plays that are closer together
             // than the minimum, or that come before the download has finished, are dropped and
             // return null.
-            if (this.stream != null && timeSincePlayed + MinTimeInBetweenPlays < new TimeSpan(DateTime.UtcNow.Ticks))
+            if (this.stream != null && lastPlayTime + MinTimeInBetweenPlays < new TimeSpan(DateTime.UtcNow.Ticks))
             {
                 // Stops and removes the oldest instances to stay under the limit. A maxBuffers of
                 // 0 or less would empty the list and then index an empty list.
@@ -105,7 +105,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
                 ele.Volume = volume;
                 ele.Balance = balance;
                 ele.Play();
-                timeSincePlayed = new TimeSpan(DateTime.UtcNow.Ticks);
+                lastPlayTime = new TimeSpan(DateTime.UtcNow.Ticks);
 
                 return ele;
             }

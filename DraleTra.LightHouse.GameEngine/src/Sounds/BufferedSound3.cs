@@ -31,7 +31,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
             this.bufferCount = bufferCount;
             buffers = new List<MediaElement>(bufferCount);
             bufferSources = new Dictionary<MediaElement, Stream>(bufferCount);
-            timeSincePlayed = TimeSpan.Zero;
+            lastPlayTime = TimeSpan.Zero;
 
             for (int i = 0; i < bufferCount; i++)
             {
@@ -97,7 +97,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
             // Rewinds the source before copying, so the stream must be seekable; the copy is
             // rewound too so the media source reads it from the start.
             stream.Position = 0;
-            while ((read = stream.Read(buffer, 0, 32768)) > 0)
+            while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
             {
                 mem.Write(buffer, 0, read);
             }
@@ -110,7 +110,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
         Dictionary<MediaElement, Stream> bufferSources;
         Stream source;
         int bufferCount;
-        TimeSpan timeSincePlayed;
+        TimeSpan lastPlayTime;
         int currentBufferIdx;
 
         internal override void VolumeChange(double amountOfChange)
@@ -132,7 +132,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
         {
             // Compares the clock's ticks, so the spacing check is based on the clock time of the
             // last play and runs on past midnight.
-            if (timeSincePlayed + MinTimeInBetweenPlays < new TimeSpan(DateTime.UtcNow.Ticks))
+            if (lastPlayTime + MinTimeInBetweenPlays < new TimeSpan(DateTime.UtcNow.Ticks))
             {
                 // Takes buffers round robin; with 3 buffers the order is 0, 1, 2, 0.
                 MediaElement me = buffers[currentBufferIdx];
@@ -145,7 +145,7 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
                 me.Volume = volume;
                 me.Balance = balance;
                 me.Play();
-                timeSincePlayed = new TimeSpan(DateTime.UtcNow.Ticks);
+                lastPlayTime = new TimeSpan(DateTime.UtcNow.Ticks);
                 return me;
             }
             return null;

@@ -114,9 +114,9 @@ namespace DraleTra.LightHouse.GameEngine.Sounds
             {
                 // The sine of the direction angle gives the balance, which is scaled by distance
                 // so that a source next to the listener plays centred.
-                double radians = Math.Sin(Calculator.VectorToRadians(origin - listener));
+                double sine = Math.Sin(Calculator.VectorToRadians(origin - listener));
                 double distanceRatio = distance / maxDistance;
-                double newBalance = radians * distanceRatio;
+                double newBalance = sine * distanceRatio;
                 // Volume falls linearly from maxVolume at the listener to minVolume at
                 // maxDistance; with min 0.2, max 1 and half the distance, this gives 0.6.
                 double newVolume = minVolume + ((1 - distanceRatio) * (maxVolume - minVolume));

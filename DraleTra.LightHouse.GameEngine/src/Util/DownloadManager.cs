@@ -95,7 +95,7 @@ namespace DraleTra.LightHouse.GameEngine.Util
 
         private void webClient_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            OnProgressChanged((double)e.ProgressPercentage / 100.0);
+            OnProgressChanged(e.ProgressPercentage / 100.0);
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ using System.Windows.Threading;
 namespace DraleTra.LightHouse.GameEngine.Util
 {
     /// <summary>
-    /// Progress is a percentage from 0 to 100, not a fraction.
+    /// Progress is a fraction from 0 to 1, not a percentage.
     /// </summary>
     public class ProgressChangedEventArgs : EventArgs
     {
@@ -17,7 +17,7 @@ namespace DraleTra.LightHouse.GameEngine.Util
         private double progress;
 
         /// <summary>
-        /// Percentage of downloaded, ranges between 0 and 100
+        /// Fraction downloaded, ranges between 0 and 1
         /// </summary>
         public double Progress
         {
