@@ -148,7 +148,7 @@ namespace DraleTra.LightHouse.GameEngine
             leftOverTime = 0;
             UpdateObjectsList();
             Timer_Update(TimeSpan.Zero);
-            // The loop is driven by a storyboard on the playfield, asking for roughly 10 ms ticks.
+            // The loop is driven by a 0.01 ms storyboard on the playfield, so it ticks once a frame.
             timer = new StoryboardGameLoop(Playfield, 0.01);
             timer.Update += new StoryboardGameLoop.UpdateHandler(Timer_Update);
             timer.Start();
@@ -261,12 +261,11 @@ namespace DraleTra.LightHouse.GameEngine
 
         /// <summary>
         /// Uses the canvas size in world units plus ViewBuffer on each side. Example: an 800-wide
-        /// canvas at scale 2 with buffer 200 gives 400 + 400 = 800 wide. Camera rotation is read
-        /// but does not affect the rectangle.
+        /// canvas at scale 2 with buffer 200 gives 400 + 400 = 800 wide. Camera rotation does not
+        /// affect the rectangle.
         /// </summary>
         private void CalculateViewableArea()
         {
-            var cameraRotation = Camera.Rotate;
             var cameraPoint = Camera.CameraWorldCenter;
             var width = (ViewCanvas.Width) / Camera.Scale + ViewBuffer * 2;
             var height = (ViewCanvas.Height) / Camera.Scale + ViewBuffer * 2;

@@ -31,7 +31,7 @@ namespace DraleTra.LightHouse.GameEngine
 
         private void EnactGravityForces(SimpleObject gravityObject)
         {
-            float distance, gravityLength;
+            float distance, gravityAngle;
             Vector2 gravityPosition = gravityObject.ObjectBody.Position;
             float gravityMass = gravityObject.ObjectBody.Mass;
             Vector2 gravityVector;
@@ -46,8 +46,8 @@ namespace DraleTra.LightHouse.GameEngine
                     // MaxDistance they feel no pull.
                     if (distance <= MaxDistance && distance != 0)
                     {
-                        gravityLength = Calculator.VectorToRadians((sobj.ObjectBody.Position - gravityPosition) * -1);
-                        gravityVector = Calculator.RadiansToVector(gravityLength)
+                        gravityAngle = Calculator.VectorToRadians((sobj.ObjectBody.Position - gravityPosition) * -1);
+                        gravityVector = Calculator.RadiansToVector(gravityAngle)
                             * ((GravityConstant * gravityMass * sobj.ObjectBody.Mass) / (distance * distance));
                         sobj.ObjectBody.ApplyForce(gravityVector);
                     }

@@ -20,7 +20,6 @@ namespace DraleTra.LightHouse.GameEngine
         {
             Path path = new Path();
 
-            LineGeometry line = new LineGeometry();
             PathGeometry geo = new PathGeometry();
 
             PathFigure fig = new PathFigure();
@@ -73,8 +72,6 @@ namespace DraleTra.LightHouse.GameEngine
 
 		public static GameSprite CreateGeomSpritePath(Geom geom, Brush stroke)
 		{
-			Path pathsprites = CreateGeomPath(geom, stroke);
-			// Builds a second, separate path for the sprite; the one in pathsprites is not used.
 			return new GameSprite(CreateGeomPath(geom, stroke));
 		}
     }

@@ -44,7 +44,7 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
         public override void Update(TimeSpan elapsed)
         {
             //don't update if the object is gone... not a clean death if it has already reached this step...
-            if (GameManager.Current.Objects.Contains((SimpleObject)gobj))
+            if (GameManager.Current.Objects.Contains(gobj))
             {
                 float elapsedsec = (float)elapsed.TotalSeconds;
                 float maxChange = elapsedsec * maxAccel;
@@ -57,7 +57,6 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
                 Vector2 change = idealPos - lastPos;
 
                 //Limit the change to the max accelleration
-                Calculator.DistanceBetweenPointAndPoint(change, currentSpeed);
                 // If the needed change differs from the current speed by more than maxAccel times
                 // dt, the speed is pushed toward it by only maxChange.
                 if (Calculator.DistanceBetweenPointAndPoint(change, currentSpeed) > maxChange)

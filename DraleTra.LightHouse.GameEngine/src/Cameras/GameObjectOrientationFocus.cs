@@ -46,7 +46,7 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
                     var center = focusObject.ObjectBody.Position.ToPoint();
                     //rotate the offset
                     rotatedOffset = Offset;
-                    Calculator.RotateVector(ref rotatedOffset, (float)focusObject.ObjectBody.Rotation);
+                    Calculator.RotateVector(ref rotatedOffset, focusObject.ObjectBody.Rotation);
                     // The rotated offset is subtracted, so the point lies opposite the direction
                     // of the offset vector.
                     currentPosistion.X = center.X - rotatedOffset.X;

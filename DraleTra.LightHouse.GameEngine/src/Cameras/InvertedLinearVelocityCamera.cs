@@ -62,8 +62,7 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
                 {
                     //determine the angle from the two vectors
                     float newChangeRad = Calculator.VectorToRadians(previousChange - distancedChange);
-                    Vector2 newChange = previousChange + Calculator.RadiansToVector(newChangeRad) * -0.5f * distance * seconds;
-                    distancedChange = newChange;
+                    distancedChange = previousChange + Calculator.RadiansToVector(newChangeRad) * -0.5f * distance * seconds;
                 }
 
                 // Kept so the next frame is limited relative to where the camera actually went.

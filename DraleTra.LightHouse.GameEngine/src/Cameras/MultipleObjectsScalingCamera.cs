@@ -109,16 +109,15 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
 			double height = maxY - minY;
 			double width = maxX - minX;
 
-			// The names are crossed: wratio is the height ratio, hratio the width ratio. The
-			// smaller one is used so both axes fit.
-			double wratio = (mgr.ViewCanvas.Height / height);
-			double hratio = (mgr.ViewCanvas.Width / width);
-			this.Scale = Math.Min(hratio, wratio);
+			// The smaller ratio is used so both axes fit.
+			double heightRatio = (mgr.ViewCanvas.Height / height);
+			double widthRatio = (mgr.ViewCanvas.Width / width);
+			this.Scale = Math.Min(widthRatio, heightRatio);
 
 			// Puts minX at the left edge and centers the spare width; e.g. view width 800, width
 			// 400 and scale 1 give (2-1)*400/2 = 200.
-			double basex = (minX * this.Scale) * -1 + ((hratio - this.Scale) * width) / 2;
-			double basey = (minY * this.Scale) * -1 + ((wratio - this.Scale) * height) / 2;
+			double basex = (minX * this.Scale) * -1 + ((widthRatio - this.Scale) * width) / 2;
+			double basey = (minY * this.Scale) * -1 + ((heightRatio - this.Scale) * height) / 2;
 
 			this.BasePosistion = new Point(basex, basey);
 

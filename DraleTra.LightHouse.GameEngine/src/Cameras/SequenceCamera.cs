@@ -94,7 +94,7 @@ namespace DraleTra.LightHouse.GameEngine.Cameras
 				this.scaleAtStart = this.Scale;
 				// Passes any time the previous item has already overrun, never a negative value.
 				double overrun = this.currentSequenceItem == null ? 0 : Math.Max(0, this.currentSequenceItem.RemainingTime * - 1);
-				this.currentSequenceItem = (SequenceItem)this.SequenceItems[this.nextSequenceIndex];
+				this.currentSequenceItem = this.SequenceItems[this.nextSequenceIndex];
 
 				if (this.currentSequenceItem != null)
 				{
