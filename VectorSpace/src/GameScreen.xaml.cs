@@ -67,9 +67,8 @@ namespace VectorSpace
 
             GameManager manager = GameManager.Current;
 
-            PhysicsSimulator simulator = manager.Simulator;
             // Zero gravity gives the free-floating space physics.
-            simulator.Gravity = new Vector2(0, 0);
+            manager.Simulator.Gravity = new Vector2(0, 0);
             manager.Sounds.CollectionToAddTo = LayoutRoot.Children;
             manager.UpdateEnded += new EventHandler<UpdateEventArgs>(manager_UpdateEnded);
 
@@ -131,8 +130,8 @@ namespace VectorSpace
             spaceShip.ObjectGeom.OnCollision += HandleCollision;
             
             //Setup Radar
-            RadeInstance.FocusObject= spaceShip;
-            RadeInstance.MinUpdateDelay = TimeSpan.FromMilliseconds(200);
+            RadarInstance.FocusObject= spaceShip;
+            RadarInstance.MinUpdateDelay = TimeSpan.FromMilliseconds(200);
             //End Setup radar
             
             manager.AddObject(newSpaceShip);
@@ -394,15 +393,15 @@ namespace VectorSpace
                     // Base stations are the only enemies never turned into kamikaze ships. Every
                     // other tag starting with "enemy" is exploded and replaced, including existing
                     // "enemy3" ships.
-                    if (!((string)((SimpleObject)enemy).Tag == "enemyBaseStation"))
+                    if (!((string)enemy.Tag == "enemyBaseStation"))
                     {
                         ExplodeEnemy(enemy, "explosion");
 
                         // The replacement keeps the old ship's position and rotation and moves at
                         // twice its velocity.
-                        GameObject newEnemy = AddEnemy3(((SimpleObject)enemy).ObjectBody.Position);
-                        ((SimpleObject)newEnemy).ObjectBody.Rotation = ((SimpleObject)enemy).ObjectBody.Rotation;
-                        ((SimpleObject)newEnemy).ObjectBody.LinearVelocity = ((SimpleObject)enemy).ObjectBody.LinearVelocity * 2;
+                        GameObject newEnemy = AddEnemy3(enemy.ObjectBody.Position);
+                        newEnemy.ObjectBody.Rotation = enemy.ObjectBody.Rotation;
+                        newEnemy.ObjectBody.LinearVelocity = enemy.ObjectBody.LinearVelocity * 2;
                     }
                 }
             }
@@ -418,7 +417,7 @@ namespace VectorSpace
                 //show the level done splash
                 StartWave(m_wave + 1, bonus);
             }
-            RadeInstance.Update(2000);
+            RadarInstance.Update(2000);
         }
 
         GameObject AddEnemy(Vector2 posistion,double minFireInterval)
@@ -569,12 +568,12 @@ namespace VectorSpace
                 // A kamikaze ship that rams the player costs a third of the shields, pushes the
                 // ship along the kamikaze's heading and destroys the kamikaze. Returning false
                 // tells the physics engine not to resolve this contact.
-                if ((string)((SimpleObject)enemy).Tag == "enemy3" && geomOther.Tag == spaceShip)
+                if ((string)enemy.Tag == "enemy3" && geomOther.Tag == spaceShip)
                 {
                     GameManager.Current.ParticleGenerators["explosion2"].CreateInstance(contacts[0].Position, geomOther.Body.LinearVelocity / 2);
                     shields -= .3333;
                     retval = false;
-                    ((SimpleObject)spaceShip).ObjectBody.ApplyForceAtWorldPoint(Calculator.RadiansToVector(Calculator.VectorToRadians(((SimpleObject)enemy).ObjectBody.LinearVelocity)) * 10000000, contacts[0].Position);
+                    spaceShip.ObjectBody.ApplyForceAtWorldPoint(Calculator.RadiansToVector(Calculator.VectorToRadians(enemy.ObjectBody.LinearVelocity)) * 10000000, contacts[0].Position);
                     ExplodeEnemy(enemy,"explosion");
                 }
             }
@@ -587,7 +586,7 @@ namespace VectorSpace
             GameManager.Current.RemoveObject(enemy);
             // The explosion sound is positioned relative to the player ship, so spaceShip must be
             // set before any enemy explodes.
-            GameManager.Current.Sounds.PlaySound("Explosion1", spaceShip.ObjectBody.Position, ((SimpleObject)enemy).ObjectBody.Position, 1000, 0.01, 1);
+            GameManager.Current.Sounds.PlaySound("Explosion1", spaceShip.ObjectBody.Position, enemy.ObjectBody.Position, 1000, 0.01, 1);
         }
     }
 }

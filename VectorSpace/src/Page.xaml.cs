@@ -140,8 +140,7 @@ namespace VectorSpace
             // at the top and left.
             if (widthScale > heightScale)
             {
-                double newOffset = (actualWidth - heightScale / widthScale * actualWidth) / 2.0;
-                layoutTranslate.X = newOffset;
+                layoutTranslate.X = (actualWidth - heightScale / widthScale * actualWidth) / 2.0;
             }
             else
             {

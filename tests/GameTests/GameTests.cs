@@ -174,7 +174,7 @@ namespace GameTests
         {
             Playing();
             Until(() => Tagged("enemy").Count > 0, 6, "an enemy");
-            var radar = Ui(() => N<Radar>(Screen, "RadeInstance"));
+            var radar = Ui(() => N<Radar>(Screen, "RadarInstance"));
             Func<Vector2, Color, bool> blip = (at, color) =>
             {
                 double k = radar.Width / 4000, x = radar.Width / 2 + at.X * k, y = radar.Height / 2 + at.Y * k;
