@@ -35,18 +35,17 @@ namespace VectorSpace
                 Vector2 thisPos = gobj.ObjectBody.Position;
 
                 Vector2 thisVelocity = gobj.ObjectBody.LinearVelocity;
-                float speed = thisVelocity.Length();
 
                 float distToEnemy = Calculator.DistanceBetweenPointAndPoint(goodguyPos, thisPos);
                 // d/3000 kept between 0.1 and 2.
-                float speedMax = Math.Max(Math.Min(distToEnemy / 3000f, 2f), 0.1f);
+                float timeToClose = Math.Max(Math.Min(distToEnemy / 3000f, 2f), 0.1f);
                 float currentAngle = Calculator.VectorToRadians(thisVelocity);
                 if (thisVelocity == Vector2.Zero)
                     currentAngle = gobj.ObjectBody.Rotation;
                 // This overwrites the lines above, so the heading used is always the body
                 // rotation.
                 currentAngle = gobj.ObjectBody.Rotation;
-                float desiredAngle = Calculator.VectorToRadians((goodguyPos + gobj.ObjectBody.LinearVelocity * speedMax) - thisPos);
+                float desiredAngle = Calculator.VectorToRadians((goodguyPos + gobj.ObjectBody.LinearVelocity * timeToClose) - thisPos);
                 float angleToTurn = TurnRadians(currentAngle, desiredAngle);
                 gobj.EngineMounts[0].Engine.AccelPressure = -0.0001f;
                 // Forward thrust only within ±0.9 rad of the target, falling off squared: 0 rad

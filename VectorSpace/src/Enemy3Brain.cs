@@ -25,7 +25,7 @@ namespace VectorSpace
         {
             // Thirty degrees either side of straight ahead; these fields are not read by Update.
             m_minRight = MathHelper.Pi / 6;
-            m_minLeft = MathHelper.Pi * 2 - m_minRight;
+            m_minLeft = MathHelper.TwoPi - m_minRight;
         }
 
         /// <summary>
@@ -46,11 +46,11 @@ namespace VectorSpace
             // -0.5Pi.
             if (angleDifference > MathHelper.Pi) 
             {
-                angleDifference -= MathHelper.Pi * 2;
+                angleDifference -= MathHelper.TwoPi;
             }
             else if (angleDifference < -MathHelper.Pi) 
             {
-                angleDifference += MathHelper.Pi * 2;
+                angleDifference += MathHelper.TwoPi;
             }
             return angleDifference;
         }

@@ -134,7 +134,7 @@ namespace VectorSpace.Asteroids
             // set a starting angle, and then calculate 'sides' number of points
             float angle = Calculator.RandomNumber(0f, Calculator.TwoPi);
             // With sides of 0 this division gives infinity and the loop adds no points.
-            float radiansPerSide = Calculator.TwoPi / (float)sides;
+            float radiansPerSide = Calculator.TwoPi / sides;
             
             float minRadius = radius * (1f - pointDeviation);
             float maxRadius = radius * (1f + pointDeviation);

@@ -46,7 +46,7 @@ namespace VectorSpace.Asteroids
 				// Rotating the same offset each pass makes the angles accumulate, so each
 				// particle's direction is random relative to the previous one rather than to a
 				// fixed axis.
-				Calculator.RotateVector(ref offset, Calculator.RandomNumber(0, (float)(Math.PI * 2)));
+				Calculator.RotateVector(ref offset, Calculator.RandomNumber(0, Calculator.TwoPi));
 				// Scaling the 10-unit offset by 0.5 to 1 spreads spawn points 5 to 10 units from
 				// the center.
 				Vector2 position = offset * Calculator.RandomNumber(0.5f, 1);
@@ -58,7 +58,7 @@ namespace VectorSpace.Asteroids
 				// A 50-unit push in a random direction flings particles outward even when the
 				// source is stationary.
 				Vector2 mvel = new Vector2(0,50);
-                Calculator.RotateVector(ref mvel, Calculator.RandomNumber(0, (float)(Math.PI * 2)));
+                Calculator.RotateVector(ref mvel, Calculator.RandomNumber(0, Calculator.TwoPi));
 				vel += mvel;
 				SimpleObject instance = CreateParticleInstance(position, vel);
 				GameManager.Current.AddObject(instance);

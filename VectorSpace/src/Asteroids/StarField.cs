@@ -25,7 +25,7 @@ namespace VectorSpace.Asteroids
         /// <summary>
         /// Default star diameter of 2 units.
         /// </summary>
-        public static new StarField CreateStarField(int count, Color color, double width, double height)
+        public static StarField CreateStarField(int count, Color color, double width, double height)
         {
             return CreateStarField(count, color, width, height, 2d);
         }
